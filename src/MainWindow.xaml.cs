@@ -65,6 +65,12 @@ namespace PreInstallTest
             iniWindow();
         }
 
+        //Cuando la ventana ya se muestra con el mensaje de espera, inicia el test--..
+        private void Window_ContentRendered(object sender, EventArgs e)
+        {
+            startTest();
+        }
+
 
         //Funciones y procedimientos del form principal
         //---------------------------------------------------------------

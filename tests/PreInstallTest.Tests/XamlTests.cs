@@ -50,5 +50,18 @@ namespace PreInstallTest.Tests
                 }
             }
         }
+
+        [Fact]
+        public void StartOpensMainWindowWhichStartsTheCheckOnceShown()
+        {
+            XElement app = XDocument.Load(srcFile("App.xaml")).Root;
+            XElement main = XDocument.Load(srcFile((string)app.Attribute("StartupUri"))).Root;
+            Assert.Equal("PreInstallTest.MainWindow", (string)main.Attribute(x + "Class"));
+
+            // The ContentRendered handler calls startTest.
+            string handler = (string)main.Attribute("ContentRendered");
+            Match body = Regex.Match(File.ReadAllText(srcFile("MainWindow.xaml.cs")), @"void " + handler + @"\(object sender, EventArgs e\)\s*\{([^}]*)\}");
+            Assert.Contains("startTest();", body.Groups[1].Value);
+        }
     }
 }
