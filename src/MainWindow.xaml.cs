@@ -215,9 +215,8 @@ namespace PreInstallTest
                         return false;
                     }
 
-                    // Looks the group up by its name, so a Windows install where the group has a
-                    // localized name will not find it.
-                    GroupPrincipal grp = GroupPrincipal.FindByIdentity(localMachine, "Administrators");
+                    // Looks the group up by its well-known SID, so a localized group name is found too.
+                    GroupPrincipal grp = GroupPrincipal.FindByIdentity(localMachine, IdentityType.Sid, new SecurityIdentifier(WellKnownSidType.BuiltinAdministratorsSid, null).Value);
 
                     if (grp == null)
                     {
@@ -225,8 +224,8 @@ namespace PreInstallTest
                         return false;
                     }
 
-                    // Checks direct membership of the local Administrators group only.
-                    return grp.Members.Contains(user);
+                    // Membership through groups nested in the local Administrators group also counts.
+                    return grp.GetMembers(true).Any(member => member.Sid == user.Sid);
                 }
             }
             catch (Exception ex)
@@ -252,8 +251,8 @@ namespace PreInstallTest
                 writeLogFileMessage(strComputer["Domain"] + ", " + strComputer["UserName"] + ", " + strComputer["PartOfDomain"].ToString(), false);
                 if (isComputertDomainPart())
                 {
-                    // Domain and user name come from WMI, not from currentUserName.
-                    passedTest = IsDomainUserLocalAdmin((string)strComputer["Domain"], (string)strComputer["UserName"]);
+                    // The domain comes from WMI and the user is the process identity, currentUserName.
+                    passedTest = IsDomainUserLocalAdmin((string)strComputer["Domain"], currentUserName);
                 }
                 else
                 {
@@ -380,9 +379,10 @@ namespace PreInstallTest
                 // The 64-bit registry view is opened explicitly so a 32-bit process reads the real
                 // 64-bit hive instead of being redirected.
                 using (RegistryKey baseKey = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry64))
-                using (RegistryKey key = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\MSSQL15.SQLEXPRESS", false))
+                // The SQLEXPRESS instance is listed here whatever its SQL Server version.
+                using (RegistryKey key = baseKey.OpenSubKey(@"SOFTWARE\Microsoft\Microsoft SQL Server\Instance Names\SQL", false))
                 {
-                    if (key != null)
+                    if (key != null && key.GetValue("SQLEXPRESS") != null)
                     {
                         passedTest = true;
                     }
