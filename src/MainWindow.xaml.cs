@@ -245,14 +245,14 @@ namespace PreInstallTest
                 writeLogFileMessage("currentUserName: " + currentUserName, false);
 
                 //check if computer is part of a work group or directory
-                ManagementObject strComputer = new ManagementObject("Win32_ComputerSystem.Name='" + Environment.MachineName + "'");
+                ManagementObject computerSystem = new ManagementObject("Win32_ComputerSystem.Name='" + Environment.MachineName + "'");
                 // The WMI UserName property is the interactive console user, which can differ from
                 // the process identity and can be null.
-                writeLogFileMessage(strComputer["Domain"] + ", " + strComputer["UserName"] + ", " + strComputer["PartOfDomain"].ToString(), false);
+                writeLogFileMessage(computerSystem["Domain"] + ", " + computerSystem["UserName"] + ", " + computerSystem["PartOfDomain"].ToString(), false);
                 if (isComputertDomainPart())
                 {
                     // The domain comes from WMI and the user is the process identity, currentUserName.
-                    passedTest = IsDomainUserLocalAdmin((string)strComputer["Domain"], currentUserName);
+                    passedTest = IsDomainUserLocalAdmin((string)computerSystem["Domain"], currentUserName);
                 }
                 else
                 {
@@ -404,9 +404,9 @@ namespace PreInstallTest
             try
             {
                 //check if computer is part of a work group or directory
-                ManagementObject strComputer = new ManagementObject("Win32_ComputerSystem.Name='" + Environment.MachineName + "'");
+                ManagementObject computerSystem = new ManagementObject("Win32_ComputerSystem.Name='" + Environment.MachineName + "'");
 
-                passedTest = (bool)strComputer["PartOfDomain"];
+                passedTest = (bool)computerSystem["PartOfDomain"];
             }
             catch (Exception ex)
             {
