@@ -29,12 +29,11 @@ namespace PreInstallTest
             this.Title = string.Format("{0}", "InstalTestAlmenia");
 
             //Tamaño de la ventana--
-            Size ss = new Size(Width, Height);
             // Widens the window by 70 %: the default width of 450 becomes 450 * 0.7 + 450 = 765.
-            Width = (int)((ss.Width * 0.7) + ss.Width);
+            Width = (int)((Width * 0.7) + Width);
             // Heightens the window by 40 %: the default height of 300 becomes 300 * 0.4 + 300 =
             // 420.
-            Height = (int)((ss.Height * 0.4) + ss.Height);
+            Height = (int)((Height * 0.4) + Height);
             this.Top = 10;
             this.Left = 10;
 
